@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Singleton for sound effects that also records run timing. The instance is expected to come from
+/// a scene object that has AudioSpeed, AudioColor, AudioBut and AudioSmash children.
+/// </summary>
+public class SaveBallAudio : MonoBehaviour {
+    private bool isAudio = false;
+    private static SaveBallAudio _instance;
+    private static AudioSource AudioSpeed;
+    private static AudioSource AudioColor;
+    private static AudioSource AudioBut;
+    private static AudioSource AudioSmash;
+    public static SaveBallAudio Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                // A MonoBehaviour made with new has no GameObject. The AudioSource fields are
+                // static, though, so playback still works once any scene instance has run Awake.
+                _instance = new SaveBallAudio();
+            }
+            return _instance;
+        }
+    }
+    private void Awake()
+    {
+        // isAudio is per instance, so every new instance calls DontDestroyOnLoad and takes over
+        // the static AudioSource references.
+        if (!isAudio)
+        {
+            DontDestroyOnLoad(gameObject);
+            isAudio = true;
+        }
+        
+        AudioSpeed = transform.Find("AudioSpeed").GetComponent<AudioSource>();
+        AudioColor = transform.Find("AudioColor").GetComponent<AudioSource>();
+        AudioBut = transform.Find("AudioBut").GetComponent<AudioSource>();
+        AudioSmash = transform.Find("AudioSmash").GetComponent<AudioSource>();
+    }
+
+    /// <summary>
+    /// 冲刺音效
+    /// </summary>
+    public void PlayAudioSpeed()
+    {
+        // Readiness of the revive ad is requested here, before the fail screen may need it.
+        ADManager.Instance.IsAdReady("level_fail_mfzs");
+        Debug.Log("冲刺音效");
+        AudioSpeed.Play();
+        //到达碎片时间
+        LastEndTime = DateTime.Now;
+        // CurStartTime is assigned elsewhere; if it never is, this measures from DateTime's
+        // default value.
+        delaTime = LastEndTime - CurStartTime;
+        Debug.Log("_____________________成功用时" + delaTime);
+    }
+    /// <summary>
+    /// 变色音效
+    /// </summary>
+    public void PlayAudioColor()
+    {
+        Debug.Log("变色音效");
+        AudioColor.Play();
+    }
+    /// <summary>
+    /// 按钮音效
+    /// </summary>
+    public void PlayAudioBut()
+    {
+        Debug.Log("按钮音效");
+        AudioBut.Play();
+    }
+    /// <summary>
+    /// 死亡碎裂音效
+    /// </summary>
+    public void PlayAudioSmash()
+    {
+        Debug.Log("死亡碎裂音效");
+        ADManager.Instance.IsAdReady("level_fail_mfzs");
+        AndroidManager.FailLevel("shqq" + PlayerPrefs.GetInt("Level"), "");
+        AudioSmash.Play();
+        //死亡碎片时间
+        LastEndTime = DateTime.Now;
+        delaTime = LastEndTime - CurStartTime;
+        Debug.Log("_____________________失败用时" + delaTime);
+    }
+    public static DateTime CurStartTime = new DateTime();//常规关卡开始时间
+    public static DateTime LastEndTime = new DateTime();//最终关卡完成时间
+    public static TimeSpan delaTime = new TimeSpan();
+    //统计时间
+    Dictionary<string, string> Attributes;
+}
