@@ -274,8 +274,8 @@ public class MoveCube : MonoBehaviour
     {
         if (other.gameObject.name != "Platfrom")
         {
-            // mTweener is null for Rotate blocks, so a collision with one of them fails here.
-            mTweener.Kill(false);
+            // mTweener is null for Rotate blocks, which have no tween to stop.
+            mTweener?.Kill(false);
 
             gameObject.GetComponent<Rigidbody>().isKinematic = false;
 

@@ -148,6 +148,7 @@ public class MoveScript : MonoBehaviour
     private void BeginGame()
     {
         isGame = true;
+        SaveBallAudio.CurStartTime = System.DateTime.Now;
         EventManager.GetInstance.DispatchEvent("GameBegin", null);
     }
     void OnDestroy()
@@ -398,6 +399,7 @@ public class MoveScript : MonoBehaviour
     private void begin()
     {
         isGame = true;
+        SaveBallAudio.CurStartTime = System.DateTime.Now;
         EventManager.GetInstance.DispatchEvent("GameBegin", null);
     }
     private Vector3 movePos;

@@ -54,8 +54,7 @@ public class SaveBallAudio : MonoBehaviour {
         AudioSpeed.Play();
         //到达碎片时间
         LastEndTime = DateTime.Now;
-        // CurStartTime is assigned elsewhere; if it never is, this measures from DateTime's
-        // default value.
+        // CurStartTime is set by MoveScript when the run begins.
         delaTime = LastEndTime - CurStartTime;
         Debug.Log("_____________________成功用时" + delaTime);
     }
