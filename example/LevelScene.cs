@@ -19,8 +19,7 @@ public static class LevelScene
     public static GameObject Load(int level)
     {
         SceneManager.LoadScene("Level" + level);
-        GameObject road = Place(null, "Platfrom", 0, -0.5f, 0, 10, 1, 100);
-        road.transform.parent = new GameObject("Level" + level).transform;
+        GameObject road = Place(new GameObject("Level" + level), "Platfrom", 0, -0.5f, 0, 10, 1, 100);
         road.AddComponent<MeshRenderer>();
         Place(null, "Start", 0, 0, StartZ);
         Place(null, "Finish", 0, 0, FinishZ);
