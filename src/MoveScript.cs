@@ -64,9 +64,7 @@ public class MoveScript : MonoBehaviour
         }
         if (type == 1)
         {
-            // Only indexes 0 to 3 can come out here; bgArr has five entries, so its last colour is
-            // never chosen.
-            int bgRandom = (int)UnityEngine.Random.Range(0f, 4f);
+            int bgRandom = (int)UnityEngine.Random.Range(0f, 5f);
             string[] colorxx = bgArr[bgRandom].Split(',');
             Camera.main.backgroundColor = new Color(float.Parse(colorxx[0]) / 255, float.Parse(colorxx[1]) / 255, float.Parse(colorxx[2]) / 255);
         }

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// a scene object that has AudioSpeed, AudioColor, AudioBut and AudioSmash children.
 /// </summary>
 public class SaveBallAudio : MonoBehaviour {
-    private bool isAudio = false;
+    private static bool isAudio = false;
     private static SaveBallAudio _instance;
     private static AudioSource AudioSpeed;
     private static AudioSource AudioColor;
@@ -20,8 +20,8 @@ public class SaveBallAudio : MonoBehaviour {
         {
             if (_instance == null)
             {
-                // A MonoBehaviour made with new has no GameObject. The AudioSource fields are
-                // static, though, so playback still works once any scene instance has run Awake.
+                // Only before the scene instance's Awake: a MonoBehaviour made with new has no
+                // GameObject, but the AudioSource fields are static.
                 _instance = new SaveBallAudio();
             }
             return _instance;
@@ -29,18 +29,19 @@ public class SaveBallAudio : MonoBehaviour {
     }
     private void Awake()
     {
-        // isAudio is per instance, so every new instance calls DontDestroyOnLoad and takes over
-        // the static AudioSource references.
+        // Only the first instance is kept across loads and holds the AudioSource references; a copy
+        // in a reloaded scene goes with that scene.
         if (!isAudio)
         {
             DontDestroyOnLoad(gameObject);
             isAudio = true;
+            _instance = this;
+
+            AudioSpeed = transform.Find("AudioSpeed").GetComponent<AudioSource>();
+            AudioColor = transform.Find("AudioColor").GetComponent<AudioSource>();
+            AudioBut = transform.Find("AudioBut").GetComponent<AudioSource>();
+            AudioSmash = transform.Find("AudioSmash").GetComponent<AudioSource>();
         }
-        
-        AudioSpeed = transform.Find("AudioSpeed").GetComponent<AudioSource>();
-        AudioColor = transform.Find("AudioColor").GetComponent<AudioSource>();
-        AudioBut = transform.Find("AudioBut").GetComponent<AudioSource>();
-        AudioSmash = transform.Find("AudioSmash").GetComponent<AudioSource>();
     }
 
     /// <summary>

@@ -54,8 +54,7 @@ public class TriggerBall : MonoBehaviour
             {
                 transform.Find("posui").GetChild(i).GetComponent<MeshRenderer>().material.mainTexture = Resources.Load<Texture>("Texture/" + other.name);
             }
-            // color is never filled in this code, so the first branch always runs, and every
-            // colour tile turns its trail on without turning the others off.
+            // color holds the colours taken; its last one is the trail shown, which a new colour turns off.
             if (color.Count <= 0)
             {
                 Eff[other.name].SetActive(true);
@@ -66,10 +65,12 @@ public class TriggerBall : MonoBehaviour
                 {
                     if (color[i] != other.name && i == color.Count - 1)
                     {
+                        Eff[color[i]].SetActive(false);
                         Eff[other.name].SetActive(true);
                     }
                 }
             }
+            color.Add(other.name);
         }
 
         //碰撞物体至少是我的颜色-因为颜色0和碰撞到其他物体时会

@@ -25,6 +25,11 @@ public class BallTests : GameTest
         Assert.True(ball.transform.Find("color2(Clone)").gameObject.activeSelf);
         Assert.False(ball.transform.Find("color3(Clone)").gameObject.activeSelf);
         Assert.Equal(1, Plays("AudioColor"));
+
+        Touch("color4");
+        Touch("color2");
+        Assert.True(ball.transform.Find("color2(Clone)").gameObject.activeSelf);
+        Assert.False(ball.transform.Find("color4(Clone)").gameObject.activeSelf);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,8 @@ public abstract class GameTest : IDisposable
         UIManager.adArr.Clear();
         AndroidManager.iconCount = 0;
         SaveBallAudio.CurStartTime = default;
+        // As at launch, so the fresh scene's sound object is kept again.
+        typeof(SaveBallAudio).GetField("isAudio", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         foreach (string name in Screens)
         {
             List<object> list = heard[name] = new List<object>();
