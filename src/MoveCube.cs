@@ -156,14 +156,14 @@ public class MoveCube : MonoBehaviour
             {
                 isRewind = true;
                 mTweener = transform.DOMove(new Vector3(oriPoint.x + Distance, oriPoint.y, oriPoint.z), Distance / Speed, false)
-                 .OnComplete(moveBack); ;
+                 .OnComplete(moveBack);
 
             }
             else
             {
                 isRewind = false;
                 mTweener = transform.DOMove(new Vector3(oriPoint.x - Distance, oriPoint.y, oriPoint.z), Distance / Speed, false)
-                 .OnComplete(moveBack); ;
+                 .OnComplete(moveBack);
             }
         }
 
