@@ -65,27 +65,27 @@ public class MoveScript : MonoBehaviour
         if (type == 1)
         {
             int bgRandom = (int)UnityEngine.Random.Range(0f, 5f);
-            string[] colorxx = bgArr[bgRandom].Split(',');
-            Camera.main.backgroundColor = new Color(float.Parse(colorxx[0]) / 255, float.Parse(colorxx[1]) / 255, float.Parse(colorxx[2]) / 255);
+            string[] rgb = bgArr[bgRandom].Split(',');
+            Camera.main.backgroundColor = new Color(float.Parse(rgb[0]) / 255, float.Parse(rgb[1]) / 255, float.Parse(rgb[2]) / 255);
         }
         else if (type == 2)
         {
             int bgRandom = (int)UnityEngine.Random.Range(0f, 4f);
             // bgArr1 has four entries, which matches indexes 0 to 3.
-            string[] colorxx = bgArr1[bgRandom].Split(',');
-            Camera.main.backgroundColor = new Color(float.Parse(colorxx[0]) / 255, float.Parse(colorxx[1]) / 255, float.Parse(colorxx[2]) / 255);
+            string[] rgb = bgArr1[bgRandom].Split(',');
+            Camera.main.backgroundColor = new Color(float.Parse(rgb[0]) / 255, float.Parse(rgb[1]) / 255, float.Parse(rgb[2]) / 255);
         }
         else if (type == 3)
         {
             int bgRandom = (int)UnityEngine.Random.Range(0f, 4f);
-            string[] colorxx = bgArr2[bgRandom].Split(',');
-            Camera.main.backgroundColor = new Color(float.Parse(colorxx[0]) / 255, float.Parse(colorxx[1]) / 255, float.Parse(colorxx[2]) / 255);
+            string[] rgb = bgArr2[bgRandom].Split(',');
+            Camera.main.backgroundColor = new Color(float.Parse(rgb[0]) / 255, float.Parse(rgb[1]) / 255, float.Parse(rgb[2]) / 255);
         }
         else if (type == 4)
         {
             int bgRandom = (int)UnityEngine.Random.Range(0f, 4f);
-            string[] colorxx = bgArr3[bgRandom].Split(',');
-            Camera.main.backgroundColor = new Color(float.Parse(colorxx[0]) / 255, float.Parse(colorxx[1]) / 255, float.Parse(colorxx[2]) / 255);
+            string[] rgb = bgArr3[bgRandom].Split(',');
+            Camera.main.backgroundColor = new Color(float.Parse(rgb[0]) / 255, float.Parse(rgb[1]) / 255, float.Parse(rgb[2]) / 255);
         }
         if (GameObject.Find("Start") != null)
         {

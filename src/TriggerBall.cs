@@ -16,11 +16,11 @@ public class TriggerBall : MonoBehaviour
         // must be one of those keys.
         for (int i = 1; i < 9; i++)
         {
-            string _str = "color" + i;
-            GameObject Trial = GameObject.Instantiate(Resources.Load("CRA/" + _str), gameObject.transform) as GameObject;
-            Trial.transform.localPosition = new Vector3(0, 0, 0);
-            Trial.SetActive(false);
-            Eff.Add(_str, Trial);//尾迹特效
+            string colorName = "color" + i;
+            GameObject trail = GameObject.Instantiate(Resources.Load("CRA/" + colorName), gameObject.transform) as GameObject;
+            trail.transform.localPosition = new Vector3(0, 0, 0);
+            trail.SetActive(false);
+            Eff.Add(colorName, trail);//尾迹特效
         }
 
     }
@@ -49,8 +49,8 @@ public class TriggerBall : MonoBehaviour
 
             Debug.Log(other.name);
             colorTag = other.name;
-            int iii = transform.Find("posui").childCount;
-            for (int i = 0; i < iii; i++)
+            int count = transform.Find("posui").childCount;
+            for (int i = 0; i < count; i++)
             {
                 transform.Find("posui").GetChild(i).GetComponent<MeshRenderer>().material.mainTexture = Resources.Load<Texture>("Texture/" + other.name);
             }
